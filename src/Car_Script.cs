@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Linq;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class Car_Script : MonoBehaviour

@@ -1,0 +1,7 @@
+public enum eDialogs
+{
+	Success,
+	Crashed,
+	TimeOver,
+	Paused
+}
