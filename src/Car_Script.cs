@@ -449,10 +449,10 @@ public class Car_Script : MonoBehaviour
 			// its sign set by which side of the centre the touch is on.
 			if (!(Vector2.Distance(touchPosition, wheelCenter) <= 20f))
 				if (!(touchPosition.x <= wheelCenter.x)) wheelAngle -= touchAngle - wheelTempAngle; else wheelAngle += touchAngle - wheelTempAngle;
-			SetWheelRotation(wheelAngle);
-			// The clamp runs after SetWheelRotation, so xAxis can use an angle up to one frame's
-			// change beyond ±maximumAngle.
+			// The clamp runs before SetWheelRotation, so xAxis never uses an angle beyond
+			// ±maximumAngle.
 			if (!(wheelAngle <= maximumAngle)) wheelAngle = maximumAngle; else if (!(wheelAngle >= -maximumAngle)) wheelAngle = -maximumAngle;
+			SetWheelRotation(wheelAngle);
 			wheelTempAngle = touchAngle;
 		}
 		else if (!Mathf.Approximately(0, wheelAngle))
@@ -676,8 +676,8 @@ public class Car_Script : MonoBehaviour
 	
 	/// <summary>
 	/// The camera cycles Normal → BirdView → Hud → Normal through relative rotations and
-	/// translations. Each step undoes the previous one, so the offsets must stay paired or the
-	/// views will drift. The mirror camera is active only in Hud.
+	/// translations. Hud → Normal undoes the two steps before it in reverse, so the camera comes
+	/// back to the pose that Start gives it. The mirror camera is active only in Hud.
 	/// </summary>
 	public virtual void setCameraView()
 	{
@@ -701,7 +701,9 @@ public class Car_Script : MonoBehaviour
 		else if (cameraCurrentView == eCameraAngles.Hud)
 		{
 			CameraButtonStyle.normal.background = NormalViewTex;
-			transform.FindChild("Main Camera").transform.Translate(new Vector3(0, 3.1f, -15));
+			transform.FindChild("Main Camera").transform.Translate(new Vector3(0, 15, -5.4f));
+			transform.FindChild("Main Camera").transform.Rotate(new Vector3(-10, 0, 0));
+			transform.FindChild("Main Camera").transform.Translate(new Vector3(0, -15, -10));
 			transform.FindChild("Main Camera").transform.Rotate(new Vector3(21.80141f, 0, 0));
 			cameraCurrentView = eCameraAngles.Normal;
 			CameraViewChanged = false;

@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Draws a 20-level grid; a level is playable when the saved "Level" value, default 1, is at least
-/// its number.
+/// Draws a 20-level grid; level 1 is always playable, and another once "LockedLevel" + its number
+/// is saved.
 /// </summary>
 [Serializable]
 public class LevelSelection : MonoBehaviour{
@@ -90,17 +90,17 @@ public class LevelSelection : MonoBehaviour{
         Rect r = new Rect(x * menuPos.width, y * menuPos.height, 0.1f * menuPos.width, 0.08f * menuPos.width);
 
         bool Locked;
-        // With nothing saved, GetInt returns 1, so only level 1 is open at first.
-        if (PlayerPrefs.GetInt("Level", 1) >= level)
+        // The game saves "LockedLevel" + (n + 1) when level n is won, so only level 1 is open at first.
+        if (level == 1 || PlayerPrefs.GetInt("LockedLevel" + level) != 0)
             Locked = false;
         else
             Locked = true;
                     
         if (!Locked)
         {
-            // Loads the scene named by the level number, so scenes must be named "1" to "20".
+            // Loads by build index, as the levels menu does: level n is at index n.
             if (GUI.Button(r, string.Empty, unlockStyle))
-                Application.LoadLevel(""+level);
+                Application.LoadLevel(level);
 		}
 		else
 		{

@@ -208,8 +208,9 @@ public class LevelsMenuScript : MonoBehaviour{
 			 if (GUI.Button(r, string.Empty, backgroundTexture))
 			{
 				isLoadingLevel = true;
-			    // Loads by build index, so scene indices must match level numbers.
-			    Application.LoadLevel(level);
+			    // Loads by build index behind the loading screen, so scene indices must match
+			    // level numbers.
+			    StartCoroutine(startLevel(level));
 			}
 
 			// The number label is centred: its left edge is half the width minus half the label

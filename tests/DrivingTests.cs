@@ -159,19 +159,39 @@ public class DrivingTests
 	}
 
 	[Fact]
-	public void TheCameraButtonCyclesTheViews()
+	public void TheCameraButtonCyclesTheViewsBackToTheStart()
 	{
 		Session.Play("Level1", "frames");
 		Transform camera = GameObject.Find("Car").transform.FindChild("Main Camera");
-		foreach (var (icon, down, mirror) in new[] { ("topview", -1f, false), ("steerview", -0.17f, true) })
+		string start = camera.position + " " + camera.rotation, firstBirdView = null;
+		for (int cycle = 0; cycle < 2; cycle++)
 		{
-			Session.Type(CameraButton, "frames", "frames");
-			Assert.Single(Session.Drawn(icon));
-			Assert.Equal(down, camera.forward.y, 2);
-			Assert.Equal(mirror, (bool)GameObject.Find("MirrorCamera"));
+			foreach (var (icon, down, mirror) in new[] { ("topview", -1f, false), ("steerview", -0.17f, true), ("backview", -0.37f, false) })
+			{
+				Session.Type(CameraButton, "frames", "frames");
+				Assert.Single(Session.Drawn(icon));
+				Assert.Equal(down, camera.forward.y, 2);
+				Assert.Equal(mirror, (bool)GameObject.Find("MirrorCamera"));
+				if (icon == "topview") Assert.Equal(firstBirdView ??= camera.position + " " + camera.rotation, camera.position + " " + camera.rotation);
+			}
+			Assert.Equal(start, camera.position + " " + camera.rotation);
 		}
-		Session.Type(CameraButton, "frames", "frames");
-		Assert.Single(Session.Drawn("backview"));
-		Assert.Null(GameObject.Find("MirrorCamera"));
+	}
+
+	[Fact]
+	public void TheSteeringWheelStopsAtItsLimit()
+	{
+		Session.Play("Level1", "frames", "touch 1 began 243 309.8", "frames");
+		// Three turns clockwise round the wheel centre (185.6, 171.2), 150 away, in steps of 45 degrees.
+		for (int step = 1; step <= 24; step++)
+		{
+			double angle = (22.5 + 45 * step) * System.Math.PI / 180;
+			Session.Type(string.Format(System.Globalization.CultureInfo.InvariantCulture, "touch 1 moved {0} {1}", 185.6 + 150 * System.Math.Sin(angle), 171.2 + 150 * System.Math.Cos(angle)), "frames");
+			Assert.InRange(Session.Get<WheelCollider>("FrontLeftWheel").steerAngle, -60, 60);
+		}
+		Assert.Equal(500, Car().wheelAngle);
+		Assert.Equal(15 * 500 / 125f, Session.Get<WheelCollider>("FrontLeftWheel").steerAngle);
+		Assert.Equal(500 - 360, Session.Drawn("Steering").Single().turn, 1);
+		Session.Type("touch 1 ended 243 309.8", "frames");
 	}
 }

@@ -82,6 +82,32 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void ALevelClickShowsTheLoadingScreenThenLoadsTheLevel()
+	{
+		Session.Play("LevelsMenu", "frames", "click 260 190", "frames 2");
+		Material progressBar = Session.Get<Renderer>("ProgressBar").material;
+		Assert.Equal("LevelsMenu", Application.loadedLevelName);
+		Assert.Single(Session.Drawn("loading"));
+		Assert.EndsWith("_Progress 0.25", progressBar.ToString());
+		Session.Type("frames");
+		Assert.EndsWith("_Progress 0.5", progressBar.ToString());
+		Session.Type("frames 2");
+		Assert.Equal("Level1", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void LevelSelectionOpensTheLevelsWonAndLoadsByIndex()
+	{
+		Session.Play("Level1", "frames", "collide Car win", "frames", "load Level2", "frames", "collide Car win", "frames", "load LevelSelection", "frames");
+		string[] grid = GUI.Drawn.Where(c => c.kind == "button").Select(c => c.content).ToArray();
+		Assert.Equal(new[] { "unlocked", "unlocked", "unlocked" }.Concat(Enumerable.Repeat("locked", 17)), grid);
+		Session.Type("click 530 130", "frames");
+		Assert.Equal("LevelSelection", Application.loadedLevelName);
+		Session.Type("click 410 130", "frames");
+		Assert.Equal("Level3", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void LevelsMenuStarsFollowTheScoreThresholds()
 	{
 		foreach (var (score, stars) in new[] { (-1, 0), (0, 1), (19, 1), (20, 2), (39, 2), (40, 3) })
