@@ -73,12 +73,12 @@ namespace UnityEngine
 			return AngleAxis(y, new Vector3(0, 1, 0)) * AngleAxis(x, new Vector3(1, 0, 0)) * AngleAxis(z, new Vector3(0, 0, 1));
 		}
 
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-		public static Quaternion LookRotation(Vector3 forward, Vector3 up)
+		/// <summary>Looks along forward with the world's up.</summary>
+		public static Quaternion LookRotation(Vector3 forward)
 		{
 			Vector3 f = forward.normalized;
 			if (f.magnitude == 0) return identity;
-			Vector3 r = Vector3.Cross(up, f).normalized;
+			Vector3 r = Vector3.Cross(Vector3.up, f).normalized;
 			if (r.magnitude == 0) r = Vector3.Cross(new Vector3(0, 0, 1), f).normalized;
 			Vector3 u = Vector3.Cross(f, r);
 			// The rotation whose columns are r, u, f.
@@ -157,7 +157,7 @@ namespace UnityEngine
 			set { this[row + 4 * column] = value; }
 		}
 
-		public static Matrix4x4 identity { get { return Scale(new Vector3(1, 1, 1)); } }
+		internal static Matrix4x4 identity { get { return Scale(new Vector3(1, 1, 1)); } }
 
 		public static Matrix4x4 Scale(Vector3 v)
 		{
