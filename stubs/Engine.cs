@@ -47,22 +47,25 @@ namespace UnityEngine
 		{
 			int index = IndexOf(scene);
 			if (index < 0) return false;
-			GameObject.all.Clear();
-			routines.Clear();
-			loading.Clear();
-			LeanTween.Clear();
+			ClearScene();
 			Application.loadedLevel = index;
 			levelStartFrame = frameCount;
 			BuildScene(BuildList[index]);
 			return true;
 		}
 
-		public static void Reset()
+		/// <summary>Every object goes, and its coroutines, loads and tweens with it.</summary>
+		private static void ClearScene()
 		{
 			GameObject.all.Clear();
 			routines.Clear();
 			loading.Clear();
 			LeanTween.Clear();
+		}
+
+		public static void Reset()
+		{
+			ClearScene();
 			PlayerPrefs.values.Clear();
 			Input.Clear();
 			frameCount = levelStartFrame = 0;
