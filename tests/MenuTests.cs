@@ -56,21 +56,22 @@ public class MenuTests
 	[Fact]
 	public void LevelsMenuPagesLocksStarsAndLoading()
 	{
+		string[] Labels() { return GUI.Drawn.Where(c => c.kind == "label").Select(c => c.content).ToArray(); }
 		Commands.Start("LevelsMenu");
 		PlayerPrefs.SetInt("LockedLevel2", 1);
 		PlayerPrefs.SetInt("Level2", 25);
 		PlayerPrefs.SetInt("LockedLevel14", 1);
 		Session.Type("frames");
-		Assert.Equal(new[] { "1", "2" }, GUI.Drawn.Where(c => c.kind == "label").Select(c => c.content));
+		Assert.Equal(new[] { "1", "2" }, Labels());
 		Assert.Equal(10, Session.Drawn("locked").Length);
 		Assert.Equal(3, Session.Drawn("on-stars").Length);
 
 		Session.Type("click 760 190", "frames");
 		Assert.Equal("LevelsMenu", Application.loadedLevelName);
 		Session.Type("click 1160 610", "frames");
-		Assert.Equal(new[] { "14" }, GUI.Drawn.Where(c => c.kind == "label").Select(c => c.content));
+		Assert.Equal(new[] { "14" }, Labels());
 		Session.Type("key Escape", "frames");
-		Assert.Equal(new[] { "1", "2" }, GUI.Drawn.Where(c => c.kind == "label").Select(c => c.content));
+		Assert.Equal(new[] { "1", "2" }, Labels());
 		string output = Session.Type("key Escape", "frames");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.Contains("Ad: banner shown", output);
