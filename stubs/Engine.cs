@@ -102,7 +102,6 @@ namespace UnityEngine
 			foreach (AsyncOperation operation in loading.ToArray())
 			{
 				operation.progress = Math.Min(1, operation.progress + 0.25f);
-				if (operation.progress >= 1) operation.isDone = true;
 				if (operation.isDone) pendingLevel = operation.level;
 			}
 			int level = pendingLevel;
@@ -209,7 +208,7 @@ namespace UnityEngine
 	{
 		internal int level;
 		public float progress { get; internal set; }
-		public bool isDone { get; internal set; }
+		public bool isDone { get { return progress >= 1; } }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended }
@@ -293,8 +292,7 @@ namespace UnityEngine
 			Object asset;
 			if (loaded.TryGetValue(path, out asset)) return asset;
 			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path);
-			if (path.Length == 0) asset = null;
-			else if (File.Exists(file + ".png")) asset = new Texture2D { name = path };
+			if (File.Exists(file + ".png")) asset = new Texture2D { name = path };
 			else if (File.Exists(file + ".wav")) asset = new AudioClip { name = path };
 			else if (File.Exists(file + ".ttf")) asset = new Font { name = path };
 			return loaded[path] = asset;

@@ -163,7 +163,8 @@ public class DrivingTests
 	{
 		Session.Play("Level1", "frames");
 		Transform camera = GameObject.Find("Car").transform.FindChild("Main Camera");
-		string start = camera.position + " " + camera.rotation, firstBirdView = null;
+		string Pose() { return camera.position + " " + camera.rotation; }
+		string start = Pose(), firstBirdView = null;
 		for (int cycle = 0; cycle < 2; cycle++)
 		{
 			foreach (var (icon, down, mirror) in new[] { ("topview", -1f, false), ("steerview", -0.17f, true), ("backview", -0.37f, false) })
@@ -172,9 +173,9 @@ public class DrivingTests
 				Assert.Single(Session.Drawn(icon));
 				Assert.Equal(down, camera.forward.y, 2);
 				Assert.Equal(mirror, (bool)GameObject.Find("MirrorCamera"));
-				if (icon == "topview") Assert.Equal(firstBirdView ??= camera.position + " " + camera.rotation, camera.position + " " + camera.rotation);
+				if (icon == "topview") Assert.Equal(firstBirdView ??= Pose(), Pose());
 			}
-			Assert.Equal(start, camera.position + " " + camera.rotation);
+			Assert.Equal(start, Pose());
 		}
 	}
 
@@ -192,6 +193,5 @@ public class DrivingTests
 		Assert.Equal(500, Car().wheelAngle);
 		Assert.Equal(15 * 500 / 125f, Session.Get<WheelCollider>("FrontLeftWheel").steerAngle);
 		Assert.Equal(500 - 360, Session.Drawn("Steering").Single().turn, 1);
-		Session.Type("touch 1 ended 243 309.8", "frames");
 	}
 }
