@@ -417,7 +417,8 @@ public class Car_Script : MonoBehaviour
 			EndTracking(staleTracker);
 		}
 		// Escape toggles pause. On resume, the time spent paused is added to timeDuration so the
-		// countdown does not lose it.
+		// countdown does not lose it, unless the level is complete and its clock already stopped.
+		// A resume also clears firstStart, so the dialog shown next runs its own setup.
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
 			isPaused = !isPaused;
@@ -435,7 +436,11 @@ public class Car_Script : MonoBehaviour
 			{
 				isPaused = false;
 				CameraViewChanged = false;
-				timeDuration += (Time.timeSinceLevelLoad - timer);
+				if (!levelCompleted)
+				{
+					timeDuration += (Time.timeSinceLevelLoad - timer);
+					firstStart = true;
+				}
 			}
 		}
 		if (isSteering)
@@ -570,7 +575,8 @@ public class Car_Script : MonoBehaviour
 	
 	/// <summary>
 	/// Each dialog slides GroupRect in from x = 0.8·w to 0 once, guarded by firstStart. Any dialog
-	/// shown later reuses the group already in place without animating it again.
+	/// shown later reuses the group already in place without sliding it again; after a resume it
+	/// runs its own setup once more.
 	/// </summary>
 	public virtual void ShowDialog(eDialogs dialog)
 	{		
@@ -663,6 +669,7 @@ public class Car_Script : MonoBehaviour
 				isPaused = false;
 				CameraViewChanged = false;
 				timeDuration += (Time.timeSinceLevelLoad - timer);
+				firstStart = true;
 			}
 			if (GUI.Button(ResumePRect.rect, string.Empty, RestartButtonStyle)) Application.LoadLevel(Application.loadedLevelName);
 			GUI.EndGroup();
@@ -778,10 +785,10 @@ public class Car_Script : MonoBehaviour
 			transform.GetComponent<Rigidbody>().Sleep();
 			ShowDialog(eDialogs.Paused);
 		}
-		// Completion wins over a crash or time over at the same moment. This block runs on every
+		// Completion wins over a crash, time over or pause at the same moment. This block runs on every
 		// OnGUI call, so the score is saved and the next level is unlocked repeatedly while the
 		// dialog is showing.
-		if ((((levelCompleted && (!(isCrashed)) && (!(timeOver)) && (!(isPaused)))) || ((levelCompleted && isCrashed)) || ((levelCompleted && timeOver))))
+		if ((((levelCompleted && (!(isCrashed)) && (!(timeOver)))) || ((levelCompleted && isCrashed)) || ((levelCompleted && timeOver))))
 		{
 			transform.GetComponent<Rigidbody>().Sleep();
 			// The score is the number of seconds left. With 60 seconds allowed and 22 elapsed, the

@@ -139,7 +139,7 @@ public class Menu_main : MonoBehaviour {
 		int number_3 = (int)(this.h/100*40);
 		
 			// Positions and sizes are fractions of the screen size saved in Start.
-			if(GUI.Button(new  Rect( 0.7f*this.w, 0.8f*this.h, 0.9f*this.w, 0.4f*this.h), string.Empty, PlayButtonStyle)) {
+			if(GUI.Button(new  Rect( 0.7f*this.w, 0.8f*this.h, 0.2f*this.w, 0.1f*this.h), string.Empty, PlayButtonStyle)) {
 				AdmobMIRETRA._hideBanner();
 				Application.LoadLevel(11);
 			}

@@ -60,7 +60,7 @@ public class NewMenuMn : MonoBehaviour {
 		
 		playStyle.normal.background=Resources.Load("PLH") as Texture2D;
 		playStyle.hover.background=Resources.Load("PLH") as Texture2D;
-		playStyle.active.background=Resources.Load(string.Empty) as Texture2D;
+		playStyle.active.background=Resources.Load("PLH") as Texture2D;
 		
 		rateStyle.normal.background=Resources.Load("rate") as Texture2D;
 		rateStyle.hover.background=Resources.Load("rate_hover") as Texture2D;
@@ -99,11 +99,12 @@ public class NewMenuMn : MonoBehaviour {
 		soundOn= Resources.Load("music_on") as Texture2D;
 		soundOff= Resources.Load("music_off") as Texture2D;
 		
-		// A missing key reads as 0, so a first run shows the off icon.
+		// A missing key reads as 0, so a first run shows the off icon and starts with audio paused.
 		if(PlayerPrefs.GetInt("sound")==1)
 			soundStyle.normal.background=soundOn;
 		else
 			soundStyle.normal.background=soundOff;
+		AudioListener.pause=PlayerPrefs.GetInt("sound")!=1;
 	}
 
 	/// <summary>

@@ -101,8 +101,14 @@ public class DrivingTests
 		Assert.Equal(1, PlayerPrefs.GetInt("LockedLevel5"));
 		Assert.Equal(new Rect(320, 72, 640, 576), Session.Drawn("completed-frame").Single().rect);
 		Assert.Equal(3, Session.Drawn("StarActive").Count(s => s.rect.width == 0.06f * 1280));
+		Session.Type(PauseButton, "frames 2");
+		Assert.Single(Session.Drawn("completed-frame"));
+		Session.Type("key Escape", "frames 100");
+		Assert.Equal(58, PlayerPrefs.GetInt("Level4"));
 		Session.Type("click 640 360", "frames");
 		Assert.Equal("Level5", Application.loadedLevelName);
+		Session.Play("Level4", "frames 50", PauseButton, "frames 60", "click 640 295", "frames 5", "collide Car win", "frames 150");
+		Assert.Equal(3, Session.Drawn("StarActive").Count(s => s.rect.width == 0.06f * 1280));
 		Session.Play("Level4", "frames", "collide Car win", "frames 60", "click 640 465", "frames");
 		Assert.Equal("Level4", Application.loadedLevelName);
 		Assert.Equal(0, Time.timeSinceLevelLoad);

@@ -14,6 +14,7 @@ public class MenuTests
 
 		NewMenuMn menu = Session.Get<NewMenuMn>("Main Camera");
 		Assert.Equal("music_off", menu.soundStyle.normal.background.name);
+		Assert.True(AudioListener.pause);
 		Session.Type("click 1200 40", "frames");
 		Assert.Equal(1, PlayerPrefs.GetInt("sound"));
 		Assert.Equal("music_on", menu.soundStyle.normal.background.name);
@@ -152,7 +153,7 @@ public class MenuTests
 		Assert.Single(Session.Drawn("About"));
 		Session.Type("click 80 685", "frames", "frames");
 		Assert.Empty(Session.Drawn("About"));
-		Session.Type("click 1000 700", "frames");
+		Session.Type("click 1000 600", "frames");
 		Assert.Equal(11, Application.loadedLevel);
 		Session.Play("DemoMenu", "frames", "click 1000 540", "frames");
 		Assert.True(Engine.QuitRequested);
