@@ -40,7 +40,7 @@ public static class Commands
 	private static string Name(string[] words, int trailing) { return string.Join(" ", words.Take(words.Length - trailing)); }
 
 	/// <summary>The first object of that name, active or not.</summary>
-	private static GameObject Find(string name)
+	public static GameObject Find(string name)
 	{
 		GameObject found = Engine.Objects.FirstOrDefault(o => o.name == name);
 		if (found == null) throw new ArgumentException("No object named '" + name + "' in the scene.");

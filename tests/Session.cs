@@ -31,7 +31,7 @@ static class Session
 
 	public static T Get<T>(string name) where T : Component
 	{
-		return Engine.Objects.First(o => o.name == name).GetComponent<T>();
+		return Commands.Find(name).GetComponent<T>();
 	}
 
 	/// <summary>The last frame's GUI calls that showed this texture or text.</summary>
