@@ -466,12 +466,12 @@ public class Car_Script : MonoBehaviour
 			// 300 and 60 fps that is 5 degrees per frame, and once the step would overshoot, the
 			// angle snaps to 0 and is handed on like every other step.
 			float returnStep = wheelFreeSpeed * Time.deltaTime;
-			if (!(Mathf.Abs(returnStep) <= Mathf.Abs(wheelAngle))) { wheelAngle = 0; SetWheelRotation(wheelAngle); }
+			if (!(Mathf.Abs(returnStep) <= Mathf.Abs(wheelAngle))) wheelAngle = 0;
 			else
 			{
 				if (!(wheelAngle <= 0)) wheelAngle -= returnStep; else wheelAngle += returnStep;
-				SetWheelRotation(wheelAngle);
 			}
+			SetWheelRotation(wheelAngle);
 		}
 	}
 	
