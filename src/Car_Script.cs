@@ -284,7 +284,7 @@ public class Car_Script : MonoBehaviour
 		BrakeButtonNormalText = (Texture)Resources.Load("brakes-off");
 		BrakeButtonActiveText = (Texture)Resources.Load("brakes-on");
 		ForwardButtonNormalText = (Texture)Resources.Load("accel-off");
-		ForwardButtonActiveText = (Texture)Resources.Load("accel-off");
+		ForwardButtonActiveText = (Texture)Resources.Load("accel-on");
 		steeringTexture = (Texture2D)Resources.Load("Steering");
 		CameraButtonStyle.normal.background = (Texture2D)Resources.Load("backview");
 		NormalViewTex = (Texture2D)Resources.Load("backview");
