@@ -73,9 +73,10 @@ namespace UnityEngine
 			return true;
 		}
 
+		/// <summary>A texture drawn while GUI.color's alpha is 0 is not seen, so it is not listed.</summary>
 		public static void DrawTexture(Rect position, Texture image)
 		{
-			if (image) Record("texture", position, image.name);
+			if (image && color.a > 0) Record("texture", position, image.name);
 		}
 
 		public static void Label(Rect position, string text, GUIStyle style) { Record("label", position, text); }

@@ -1,14 +1,25 @@
 // Replacement for the LeanTween tween library (not the library itself): an LTRect's position, size
-// or alpha tweened over the engine's frames, eased, with onComplete called with its parameter.
+// or alpha tweened over the engine's frames, eased, with onComplete called with its parameter. Once an
+// alpha tween has set an LTRect's alpha, reading its rect puts that alpha into GUI.color.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public class LTRect
 {
-	public Rect rect;
+	internal Rect current;
+	internal bool alphaTweened;
 	public float alpha = 1;
-	public LTRect(float x, float y, float width, float height) { rect = new Rect(x, y, width, height); }
+	public LTRect(float x, float y, float width, float height) { current = new Rect(x, y, width, height); }
+
+	public Rect rect
+	{
+		get
+		{
+			if (alphaTweened) { Color color = GUI.color; color.a = alpha; GUI.color = color; }
+			return current;
+		}
+	}
 }
 
 public enum LeanTweenType { easeOutQuad, easeOutBack }
@@ -29,17 +40,17 @@ public static class LeanTween
 
 	public static void move(LTRect target, Vector2 to, float time, params object[] options)
 	{
-		Add(v => { target.rect.x = v[0]; target.rect.y = v[1]; }, new[] { target.rect.x, target.rect.y }, new[] { to.x, to.y }, time, options);
+		Add(v => { target.current.x = v[0]; target.current.y = v[1]; }, new[] { target.current.x, target.current.y }, new[] { to.x, to.y }, time, options);
 	}
 
 	public static void scale(LTRect target, Vector2 to, float time, params object[] options)
 	{
-		Add(v => { target.rect.width = v[0]; target.rect.height = v[1]; }, new[] { target.rect.width, target.rect.height }, new[] { to.x, to.y }, time, options);
+		Add(v => { target.current.width = v[0]; target.current.height = v[1]; }, new[] { target.current.width, target.current.height }, new[] { to.x, to.y }, time, options);
 	}
 
 	public static void alpha(LTRect target, float to, float time, params object[] options)
 	{
-		Add(v => target.alpha = v[0], new[] { target.alpha }, new[] { to }, time, options);
+		Add(v => { target.alpha = v[0]; target.alphaTweened = true; }, new[] { target.alpha }, new[] { to }, time, options);
 	}
 
 	/// <summary>Options come in name/value pairs: "ease", "onComplete", "onCompleteParam".</summary>

@@ -114,6 +114,8 @@ public class DrivingTests
 		Assert.Equal(0, Time.timeSinceLevelLoad);
 		Session.Play("Level4", "frames", "collide Car win", "frames 60", "click 640 575", "frames");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Session.Play("Level2", "frames 1750", "collide Car win", "frames 150");
+		Assert.Equal(0.06f * 1280, Session.Drawn("StarActive").Single().rect.width);
 	}
 
 	[Theory]
