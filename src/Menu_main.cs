@@ -133,11 +133,6 @@ public class Menu_main : MonoBehaviour {
 	
 	public void DrawMainMenu(){
 		
-		int number_1= (int)(this.w /2);
-		int number_2=(int)(this.h /2);
-		
-		int number_3 = (int)(this.h/100*40);
-		
 			// Positions and sizes are fractions of the screen size saved in Start.
 			if(GUI.Button(new  Rect( 0.7f*this.w, 0.8f*this.h, 0.2f*this.w, 0.1f*this.h), string.Empty, PlayButtonStyle)) {
 				AdmobMIRETRA._hideBanner();
