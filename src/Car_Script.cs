@@ -291,8 +291,7 @@ public class Car_Script : MonoBehaviour
 		BirdViewTex = (Texture2D)Resources.Load("topview");
 		HudViewTex = (Texture2D)Resources.Load("steerview");
 		BrakeIndicators = GameObject.Find("BackLights");
-		GameObject engineStartSource = GameObject.Find("StartEngineAudioSource");
-		engineStartSource.GetComponent<AudioSource>().Play();
+		GameObject.Find("StartEngineAudioSource").GetComponent<AudioSource>().Play();
 		GetComponent<AudioSource>().clip = CarAccelerationClip;
 		GetComponent<AudioSource>().PlayDelayed(2);
 		CrashClip = (AudioClip)Resources.Load("Crash");
@@ -305,9 +304,8 @@ public class Car_Script : MonoBehaviour
 		Matrix4x4 mirrorProjection = transform.FindChild("MirrorCamera").GetComponent<Camera>().projectionMatrix;
 		mirrorProjection *= Matrix4x4.Scale(new Vector3(-1, 1, 1));
 		transform.FindChild("MirrorCamera").GetComponent<Camera>().projectionMatrix = mirrorProjection;
-		float centerOfMassHeight = 0.2f;
 		Vector3 centerOfMass = GetComponent<Rigidbody>().centerOfMass;
-		centerOfMass.y = centerOfMassHeight;
+		centerOfMass.y = 0.2f;
 		GetComponent<Rigidbody>().centerOfMass = centerOfMass;
 		UpdateSettings();
 		Screen.orientation = ScreenOrientation.LandscapeLeft;
@@ -491,8 +489,7 @@ public class Car_Script : MonoBehaviour
 		{
 			// Hits within 1.5 seconds of the last counted hit are ignored, so one long scrape
 			// against a block costs only one chance.
-			float sinceLastHit = Time.time - lastTime;
-			if (!(sinceLastHit < 1.5f))
+			if (Time.time - lastTime >= 1.5f)
 			{
 				TotalChance--;
 				lastTime = Time.time;
@@ -616,9 +613,8 @@ public class Car_Script : MonoBehaviour
 				LeanTween.alpha(Star3ActiveRect, 0, 0, "ease", LeanTweenType.easeOutQuad);
 				LeanTween.move(Star3ActiveRect, new Vector2(0.63f * w - 0.45f * w, 0.4f * h - 0.45f * w), 0, "ease", LeanTweenType.easeOutQuad);
 			}
-			float opaque = 1f;
 			Color guiColor = GUI.color;
-			guiColor.a = opaque;
+			guiColor.a = 1f;
 			GUI.color = guiColor;
 		}
 		else if (dialog == eDialogs.Crashed)
