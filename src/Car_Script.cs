@@ -370,7 +370,7 @@ public class Car_Script : MonoBehaviour
 		// Pitch rises from 1 by twenty times the RPM fraction and is clamped to 2 on the next
 		// line. At 1500 RPM against the 3000 maximum it would be 11, so it is clamped to 2.
 		GetComponent<AudioSource>().pitch = Mathf.Abs(EngineRPM / MaxEngineRPM) * 20 + 1;
-		if (!(GetComponent<AudioSource>().pitch <= 2.0)) GetComponent<AudioSource>().pitch = 2.0f;
+		if (GetComponent<AudioSource>().pitch > 2.0) GetComponent<AudioSource>().pitch = 2.0f;
 		// Torque is divided by the gear ratio, so a gear with ratio 0 would give infinite torque.
 		// yAxis scales the torque and is cleared to 0 right after, so it only drives the car on
 		// the frame it was set.
@@ -450,11 +450,11 @@ public class Car_Script : MonoBehaviour
 			// Touches within 20 pixels of the hub are ignored, since the angle jumps wildly that
 			// close to the centre. The change in angle since the last frame turns the wheel, with
 			// its sign set by which side of the centre the touch is on.
-			if (!(Vector2.Distance(touchPosition, wheelCenter) <= 20f))
-				if (!(touchPosition.x <= wheelCenter.x)) wheelAngle -= touchAngle - wheelTempAngle; else wheelAngle += touchAngle - wheelTempAngle;
+			if (Vector2.Distance(touchPosition, wheelCenter) > 20f)
+				if (touchPosition.x > wheelCenter.x) wheelAngle -= touchAngle - wheelTempAngle; else wheelAngle += touchAngle - wheelTempAngle;
 			// The clamp runs before SetWheelRotation, so xAxis never uses an angle beyond
 			// ±maximumAngle.
-			if (!(wheelAngle <= maximumAngle)) wheelAngle = maximumAngle; else if (!(wheelAngle >= -maximumAngle)) wheelAngle = -maximumAngle;
+			if (wheelAngle > maximumAngle) wheelAngle = maximumAngle; else if (wheelAngle < -maximumAngle) wheelAngle = -maximumAngle;
 			SetWheelRotation(wheelAngle);
 			wheelTempAngle = touchAngle;
 		}
@@ -464,10 +464,10 @@ public class Car_Script : MonoBehaviour
 			// 300 and 60 fps that is 5 degrees per frame, and once the step would overshoot, the
 			// angle snaps to 0 and is handed on like every other step.
 			float returnStep = wheelFreeSpeed * Time.deltaTime;
-			if (!(Mathf.Abs(returnStep) <= Mathf.Abs(wheelAngle))) wheelAngle = 0;
+			if (Mathf.Abs(returnStep) > Mathf.Abs(wheelAngle)) wheelAngle = 0;
 			else
 			{
-				if (!(wheelAngle <= 0)) wheelAngle -= returnStep; else wheelAngle += returnStep;
+				if (wheelAngle > 0) wheelAngle -= returnStep; else wheelAngle += returnStep;
 			}
 			SetWheelRotation(wheelAngle);
 		}
@@ -528,22 +528,22 @@ public class Car_Script : MonoBehaviour
 	public virtual void ShiftGears()
 	{
 		int appropriateGear;
-		if (!(EngineRPM < MaxEngineRPM))
+		if (EngineRPM >= MaxEngineRPM)
 		{
 			appropriateGear = CurrentGear;
 			for (int i = 0; i < GearRatio.Length; i++)
-				if (!(FrontRightWheel.rpm * GearRatio[i] >= MaxEngineRPM))
+				if (FrontRightWheel.rpm * GearRatio[i] < MaxEngineRPM)
 				{
 					appropriateGear = i;
 					break;
 				}
 			CurrentGear = appropriateGear;
 		}
-		if (!(EngineRPM > MinEngineRPM))
+		if (EngineRPM <= MinEngineRPM)
 		{
 			appropriateGear = CurrentGear;
 			for (int j = GearRatio.Length - 1; j >= 0; j--)
-				if (!(FrontRightWheel.rpm * GearRatio[j] <= MinEngineRPM))
+				if (FrontRightWheel.rpm * GearRatio[j] > MinEngineRPM)
 				{
 					appropriateGear = j;
 					break;
@@ -756,7 +756,7 @@ public class Car_Script : MonoBehaviour
 		if (!isCrashed && !levelCompleted && !isPaused) startTime = (int)(Time.timeSinceLevelLoad + 1);
 		// The time is shown without padding, so 5 seconds left reads "00:5". Time over is reached
 		// once elapsed time reaches timeDuration.
-		if (!(startTime >= timeDuration)) Timee.text = "00:" + Etimer; 
+		if (startTime < timeDuration) Timee.text = "00:" + Etimer; 
 		else
 		{
 			timeOver = true;
@@ -766,17 +766,17 @@ public class Car_Script : MonoBehaviour
 				isDeathAds = false;
 			}
 		}
-		if (timeOver && (!(isCrashed)) && !levelCompleted)
+		if (timeOver && !isCrashed && !levelCompleted)
 		{
 			transform.GetComponent<Rigidbody>().Sleep();
 			ShowDialog(eDialogs.TimeOver);
 		}
-		if (isCrashed && (!(timeOver)) && !levelCompleted)
+		if (isCrashed && !timeOver && !levelCompleted)
 		{
 			transform.GetComponent<Rigidbody>().Sleep();
 			ShowDialog(eDialogs.Crashed);
 		}
-		if (isPaused && (!(timeOver)) && !levelCompleted && (!(isCrashed)))
+		if (isPaused && !timeOver && !levelCompleted && !isCrashed)
 		{
 			transform.GetComponent<Rigidbody>().Sleep();
 			ShowDialog(eDialogs.Paused);
@@ -784,7 +784,7 @@ public class Car_Script : MonoBehaviour
 		// Completion wins over a crash, time over or pause at the same moment. This block runs on every
 		// OnGUI call, so the score is saved and the next level is unlocked repeatedly while the
 		// dialog is showing.
-		if ((((levelCompleted && (!(isCrashed)) && (!(timeOver)))) || ((levelCompleted && isCrashed)) || ((levelCompleted && timeOver))))
+		if ((levelCompleted && !isCrashed && !timeOver) || (levelCompleted && isCrashed) || (levelCompleted && timeOver))
 		{
 			transform.GetComponent<Rigidbody>().Sleep();
 			// The score is the number of seconds left. With 60 seconds allowed and 22 elapsed, the
@@ -798,7 +798,7 @@ public class Car_Script : MonoBehaviour
 			ShowDialog(eDialogs.Success);
 		}
 		UpdateSettings();
-		if ((!(levelCompleted)) && (!(isCrashed)) && (!(timeOver)) && !isPaused)
+		if (!levelCompleted && !isCrashed && !timeOver && !isPaused)
 		{
 			if (ForwardButtonPressed) GUI.DrawTexture(btnForwardRect, ForwardButtonActiveText); else GUI.DrawTexture(btnForwardRect, ForwardButtonNormalText);
 			if (BrakeButtonPressed)
