@@ -31,12 +31,12 @@ public virtual void  OnPreCull (){
         Matrix4x4 projectionMatrix = GetComponent<Camera>().projectionMatrix;
         Matrix4x4 worldToCamera = GetComponent<Camera>().worldToCameraMatrix;
         // Get plane Position In cameraspace
-        Vector3 turningPlane = worldToCamera.MultiplyPoint(plane.position);
+        Vector3 planePosition = worldToCamera.MultiplyPoint(plane.position);
         Vector3 normal = worldToCamera.MultiplyVector(-Vector3.up);
         normal.Normalize();
-        Vector4 clipPlane = (Vector4)normal;
+        Vector4 clipPlane = normal;
         // w puts the plane through plane.position, with a normal pointing down in world space.
-        clipPlane.w = -Vector3.Dot(normal, turningPlane);
+        clipPlane.w = -Vector3.Dot(normal, planePosition);
         GetComponent<Camera>().projectionMatrix = CalculateObliqueMatrix(projectionMatrix, clipPlane);
       }
 }
