@@ -422,7 +422,6 @@ public class Car_Script : MonoBehaviour
 			isPaused = !isPaused;
 			if (isPaused)
 			{
-				isPaused = true;
 				Debug.Log("Pause Ads here");
 				AdmobMIRETRA_Interstitial._showInterstitial();
 				// timer stores startTime, which stops advancing while paused. On resume the
@@ -430,9 +429,8 @@ public class Car_Script : MonoBehaviour
 				timer = startTime;
 				transform.GetComponent<Rigidbody>().Sleep();
 			}
-			else if (!isPaused)
+			else
 			{
-				isPaused = false;
 				CameraViewChanged = false;
 				if (!levelCompleted)
 				{
